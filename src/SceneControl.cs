@@ -56,16 +56,20 @@ public class SceneControl : MonoBehaviour
         if (updatePos)
         {
 
-            // correctedPos and rotDiff are computed, but nothing here writes them back to the rig.
             if (Vector3.Distance( OpeningScene.storedPlayerPos, myBase.transform.position)> posTolerance)
             { 
                 Debug.Log("Updating player position");
 
                 Vector3 diff = myCam.transform.position - myBase.transform.position;
                 Vector3 correctedPos = OpeningScene.storedPlayerPos - diff;
+                myBase.transform.position = new Vector3(correctedPos.x, baseHeight, correctedPos.z);
             }
 
             float rotDiff = Mathf.Abs(OpeningScene.storedPlayerAngle - myCam.transform.rotation.eulerAngles.y);
+            if (rotDiff > rotTolerance)
+            {
+                myBase.transform.Rotate(0f, OpeningScene.storedPlayerAngle - myCam.transform.rotation.eulerAngles.y, 0f);
+            }
         }
     }
 
