@@ -76,7 +76,9 @@ public static class Scenes
         spawn.fireBall.AddComponent<SphereCollider>().enabled = false;
         spawn.fireBall.AddComponent<PositionConstraint>();
         spawn.fireBall.AddComponent<ParticleSystem>();
-        spawn.fireBall.AddComponent<ControlParticles>();
+        var trail = Obj("Trail", parent: spawn.fireBall.transform);
+        trail.AddComponent<ParticleSystem>();
+        trail.AddComponent<ControlParticles>();
         spawn.fireBall.AddComponent<Animator>();
         Sound("Whoosh", spawn.fireBall.transform);
         return spawn;
