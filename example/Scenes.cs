@@ -37,7 +37,7 @@ public static class Scenes
     static Animator Anim(string name, Transform parent = null) => Obj(name, parent: parent).AddComponent<Animator>();
 
     // The play area with the head in it, 0.3 to the right of its centre.
-    static GameObject Rig()
+    public static GameObject Rig()
     {
         var rig = Obj("[CameraRig]");
         rig.tag = "Player";

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -20,5 +22,15 @@ public abstract class SceneTest
 
     protected static T Add<T>(string name = "o") where T : Component, new() => new GameObject(name).AddComponent<T>();
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
+    protected static string Logged(Action act)
+    {
+        var screen = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); }
+        finally { Console.SetOut(screen); }
+        return log.ToString();
+    }
+
     protected static void Near(float expected, float actual, float within = 0.01f) => Assert.InRange(actual, expected - within, expected + within);
 }
