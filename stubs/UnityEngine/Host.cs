@@ -33,10 +33,8 @@ namespace UnityEngine
 
         static void End(bool all = false)
         {
+            // The coroutines, Invokes and Destroys of ended objects lapse with them.
             foreach (var g in objects.Where(g => g.transform.parent == null && (all || !g.kept)).ToList()) g.Kill();
-            coroutines.Clear();
-            invokes.Clear();
-            destroys.Clear();
             loads.Clear();
             pendingScene = null;
         }
