@@ -27,7 +27,6 @@ namespace UnityEngine
                 rotation = r;
             }
         }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public Vector3 position
@@ -155,7 +154,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
     public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 
     // Forces change the velocity by the mass; each physics step moves a free body by its velocity.
