@@ -211,8 +211,9 @@ public static class Scenes
             var piece = Obj("Piece" + i, i % 2 == 0 ? 1f : -1f, i < 2 ? 1f : 2f, 0f, zoetrope.transform);
             piece.AddComponent<Rigidbody>().useGravity = false;
             piece.AddComponent<AudioSource>().volume = 0f;
-            piece.AddComponent<ParentConstraint>().AddSource(new ConstraintSource { sourceTransform = rot.myRotator.transform, weight = 1f });
-            piece.GetComponent<ParentConstraint>().constraintActive = true;
+            var hold = piece.AddComponent<ParentConstraint>();
+            hold.AddSource(new ConstraintSource { sourceTransform = rot.myRotator.transform, weight = 1f });
+            hold.constraintActive = true;
             piece.AddComponent<BreakZ>().isTop = i == 3;
         }
         rot.myShakeSound = Sound("Shake").gameObject;

@@ -226,9 +226,10 @@ namespace UnityEngine.Animations
     {
         internal override void LateStep()
         {
+            if (!constraintActive) return;
             var live = sources.Where(s => s.sourceTransform).ToList();
             float weights = live.Sum(s => s.weight);
-            if (!constraintActive || weights <= 0f) return;
+            if (weights <= 0f) return;
             transform.position = live.Aggregate(Vector3.zero, (p, s) => p + s.sourceTransform.position * s.weight) / weights;
         }
     }

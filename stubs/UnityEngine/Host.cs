@@ -73,14 +73,14 @@ namespace UnityEngine
             foreach (var c in Live().OfType<MonoBehaviour>().Where(c => c.started))
                 if (c.enabled && c.gameObject.activeInHierarchy) Call(c, "Update");
             foreach (var co in coroutines.ToList())
-                if (co.frame < frame && clock >= co.wake - 1e-6) co.Next();
-            foreach (var i in invokes.Where(i => clock >= i.due - 1e-6).ToList())
+                if (co.frame < frame && Due(co.wake)) co.Next();
+            foreach (var i in invokes.Where(i => Due(i.due)).ToList())
             {
                 invokes.Remove(i);
                 if (i.owner) Call(i.owner, i.method);
             }
             foreach (var c in Live()) c.LateStep();
-            foreach (var d in destroys.Where(d => clock >= d.due - 1e-6).ToList())
+            foreach (var d in destroys.Where(d => Due(d.due)).ToList())
             {
                 destroys.Remove(d);
                 d.obj.Kill();
@@ -89,6 +89,9 @@ namespace UnityEngine
             keys.Clear();
             if (pendingScene != null) Load(pendingScene);
         }
+
+        // A time is due once the clock reaches it, give or take the rounding of the frames' lengths.
+        static bool Due(double time) => clock >= time - 1e-6;
 
         static List<Component> Live() =>
             objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !(c is Behaviour b) || b.enabled).ToList();
