@@ -36,6 +36,14 @@ public static class Scenes
     static AudioSource Sound(string name, Transform parent = null) => Obj(name, parent: parent).AddComponent<AudioSource>();
     static Animator Anim(string name, Transform parent = null) => Obj(name, parent: parent).AddComponent<Animator>();
 
+    // A looping source that plays from the scene's start, silent until a script raises its volume.
+    static AudioSource Looping(AudioSource source)
+    {
+        source.volume = 0f;
+        source.Play();
+        return source;
+    }
+
     // The play area with the head in it, 0.3 to the right of its centre.
     public static GameObject Rig()
     {
@@ -210,13 +218,13 @@ public static class Scenes
             // Pieces around the drum, held to it; the top one is thrown up and spun.
             var piece = Obj("Piece" + i, i % 2 == 0 ? 1f : -1f, i < 2 ? 1f : 2f, 0f, zoetrope.transform);
             piece.AddComponent<Rigidbody>().useGravity = false;
-            piece.AddComponent<AudioSource>().volume = 0f;
+            Looping(piece.AddComponent<AudioSource>());
             var hold = piece.AddComponent<ParentConstraint>();
             hold.AddSource(new ConstraintSource { sourceTransform = rot.myRotator.transform, weight = 1f });
             hold.constraintActive = true;
             piece.AddComponent<BreakZ>().isTop = i == 3;
         }
-        rot.myShakeSound = Sound("Shake").gameObject;
+        rot.myShakeSound = Looping(Sound("Shake")).gameObject;
         rot.noReturnAudio = Sound("NoReturn");
         rot.myWarn = Anim("Warning").gameObject;
         Obj("WarningLight", parent: rot.myWarn.transform).AddComponent<Light>();

@@ -74,7 +74,9 @@ public class ZoetropeTests : SceneTest
         Host.Frame();
         float amount = 0.2f * (8f * 125f / 150f - 5.6f) / 2.4f;
         Near(amount, Vector3.Distance(rest, drum.position), 0.001f);
-        Near(amount / 0.2f, rot.myShakeSound.GetComponent<AudioSource>().volume);
+        var shake = rot.myShakeSound.GetComponent<AudioSource>();
+        Assert.True(shake.isPlaying);
+        Near(amount / 0.2f, shake.volume);
         Assert.Equal("TurnOn", warn.state);
         Lever.Turn(25f);
         Host.Frame();
@@ -130,7 +132,9 @@ public class ZoetropeTests : SceneTest
         Near(1f, top.velocity.y);
         Near(1f, top.angularVelocity.y);
         Assert.Equal(1f, piece.GetComponent<AudioSource>().volume);
+        Assert.True(piece.GetComponent<AudioSource>().isPlaying && top.GetComponent<AudioSource>().isPlaying);
         Assert.False(rot.myRotator.GetComponent<AudioSource>().isPlaying);
+        Assert.False(rot.myShakeSound.GetComponent<AudioSource>().isPlaying);
         Assert.Equal("LightsOut", rot.lightsAnim.state);
         Assert.Equal("LightsOut", rot.myWarn.GetComponent<Animator>().state);
         var turn = rot.myRotator.transform.localRotation;
