@@ -167,6 +167,7 @@ public static class Scenes
         pole.myDrive.minAngle = pole.angleEnd;
         pole.myLid.AddComponent<Interactable>();
         pole.lidMap = pole.myLid.AddComponent<LinearMapping>();
+        pole.lidMap.value = 1f; // the closed lid's end of the mapping
         pole.enableLight = true;
         pole.myLight = Obj("PoleLight", parent: pole.transform, active: false);
         pole.myLight.AddComponent<Light>();

@@ -32,6 +32,13 @@ public class ChoiceRoom : MonoBehaviour
 
     }
 
+    // The action outlives this scene, so the listeners added in Start are removed with the component.
+    void OnDestroy()
+    {
+        goDoIt.RemoveOnStateDownListener(TriggerDown, handType);
+        goDoIt.RemoveOnStateUpListener(TriggerUp, handType);
+    }
+
     public void TriggerDown(SteamVR_Action_Boolean fromAction, SteamVR_Input_Sources fromSource)
     {
         Debug.Log("Trigger is down");

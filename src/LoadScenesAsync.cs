@@ -56,6 +56,7 @@ public class LoadScenesAsync : MonoBehaviour
                 // the load ready and lets Update start the next one.
                 doneLoading = true;
                 Debug.Log("Done Loading " + myScene + " for " + asyncLoad.progress);
+                yield break;
             }
             yield return null;
         }

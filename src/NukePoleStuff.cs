@@ -122,8 +122,8 @@ public class NukePoleStuff : MonoBehaviour
         }
         LidMapPrev = lidMap.value;
 
-        // Enable Button when the lid is still open to some degree
-        if (!butActive && lidMap.value < butActivateAt)
+        // Enable Button when the lid is still open to some degree; butActivateAt is a percentage of the lid's mapping
+        if (!butActive && lidMap.value < butActivateAt / 100f)
         {
             myHoverBut.gameObject.GetComponent<MeshCollider>().enabled = true;
             myHoverBut.gameObject.GetComponent<Interactable>().enabled = true;

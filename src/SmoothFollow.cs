@@ -23,7 +23,6 @@ public class SmoothFollow : MonoBehaviour {
                newPos = target.position;
                newPos.y += distance;
                newRot = Quaternion.Euler(new Vector3(90, target.rotation.eulerAngles.y, 0));
-               newRot = target.rotation;
 			// Lerp by speed × deltaTime eases toward the target; with 3 at a 0.02 s step it closes
 			// 6% of the gap each step.
 			position = Vector3.Lerp (position, newPos, followSpeed * Time.deltaTime);

@@ -239,6 +239,9 @@ public class ZoetropeRot : MonoBehaviour {
 					myRotator.transform.position = myRotPos + new Vector3(setX, 0f, setY);
 					// Adjust the shake volume to match
 					shakeSound.volume = shakeAmount / shakeMax;
+				} else {	// Back below the shake speed, rest again
+					myRotator.transform.position = myRotPos;
+					shakeSound.volume = 0f;
 				}
 
 				// Start Warning if we are going even faster

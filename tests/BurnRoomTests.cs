@@ -199,6 +199,7 @@ public class BurnRoomTests : SceneTest
         var lid = pole.myLid.transform;
         var button = pole.myHoverBut;
         Host.Run(1f);
+        Assert.False(button.enabled);
         pole.lidMap.value = 0.5f;
         Host.Frame();
         Assert.True(pole.mySqueek.isPlaying);

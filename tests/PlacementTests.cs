@@ -75,6 +75,8 @@ public class PlacementTests : SceneTest
         Assert.True(choice.Triggered);
         choice.goDoIt.Release(SteamVR_Input_Sources.LeftHand);
         Assert.False(choice.Triggered);
+        Host.Load("Hub");
+        Assert.DoesNotContain("Trigger", Logged(() => { control.goDoIt.Press(SteamVR_Input_Sources.RightHand); choice.goDoIt.Press(SteamVR_Input_Sources.LeftHand); }));
     }
 
     [Fact]

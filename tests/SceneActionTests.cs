@@ -207,7 +207,7 @@ public class SceneActionTests : SceneTest
         Host.Frame();
         Near(0.06f, follow.transform.position.x, 0.001f);
         Near(3f, follow.transform.position.y);
-        Assert.InRange(follow.transform.rotation.eulerAngles.x, 80f, 89.9f);
+        Near(90f, follow.transform.rotation.eulerAngles.x);
         Object.Destroy(target.gameObject);
         Host.Frame();
         var stopped = follow.transform.position;

@@ -18,6 +18,7 @@ namespace Valve.VR
         public void AddOnStateDownListener(StateHandler functionToCall, SteamVR_Input_Sources inputSource) => downs.Add((functionToCall, inputSource));
         public void RemoveOnStateDownListener(StateHandler functionToStopCalling, SteamVR_Input_Sources inputSource) => downs.Remove((functionToStopCalling, inputSource));
         public void AddOnStateUpListener(StateHandler functionToCall, SteamVR_Input_Sources inputSource) => ups.Add((functionToCall, inputSource));
+        public void RemoveOnStateUpListener(StateHandler functionToStopCalling, SteamVR_Input_Sources inputSource) => ups.Remove((functionToStopCalling, inputSource));
 
         // The controller: calls the listeners of that hand, and of any hand.
         public void Press(SteamVR_Input_Sources hand) => Tell(downs, hand);

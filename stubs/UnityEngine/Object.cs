@@ -95,6 +95,8 @@ namespace UnityEngine
         internal override void Kill()
         {
             if (destroyed) return;
+            // Behaviours that have started hear OnDestroy before they go.
+            foreach (var c in Tree().SelectMany(g => g.components).Where(c => c.started).ToList()) Host.Call(c, "OnDestroy");
             foreach (var g in Tree().ToList())
             {
                 g.destroyed = true;
@@ -139,6 +141,7 @@ namespace UnityEngine
 
         internal override void Kill()
         {
+            if (started) Host.Call(this, "OnDestroy");
             destroyed = true;
             gameObject.components.Remove(this);
         }
