@@ -153,7 +153,7 @@ public class OpeningScene : MonoBehaviour
             Debug.Log("This should not be happening");
             // Falls back to a SteamVR_LoadLevel on this object when none is assigned in the
             // inspector.
-            myLoadLevel = base.GetComponent<SteamVR_LoadLevel>();
+            myLoadLevel = GetComponent<SteamVR_LoadLevel>();
             myLoadLevel.Trigger();
         }
 

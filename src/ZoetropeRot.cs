@@ -127,8 +127,7 @@ public class ZoetropeRot : MonoBehaviour {
 			{
 				driverCD.minAngle = Progress.ZTleverPos;
 				
-				float negNorm = levNorm + noRclickDistance;
-				noReturNorm = negNorm;
+				noReturNorm = levNorm + noRclickDistance;
 			}
 		}
 		
