@@ -3,7 +3,7 @@ using Valve.VR.InteractionSystem;
 using Valve.VR;
 
 /// <summary>
-/// Both methods are private and called by nothing shown here; an assigned field is only used when
+/// Both methods are private and reached by SendMessage; an assigned field is only used when
 /// it is not null.
 /// </summary>
 public class SetOtherActive : MonoBehaviour

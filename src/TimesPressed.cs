@@ -41,7 +41,7 @@ public class TimesPressed : MonoBehaviour
     }
 
     /// <summary>
-    /// Has no callers shown here; each call adds one press.
+    /// Reached by SendMessage; each call adds one press.
     /// </summary>
     void getTheMessage()
     {
