@@ -29,9 +29,9 @@ public static class Scenes
         return g;
     }
 
-    // A serialized private field, as the scene sets it.
-    public static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+    // A serialized field, public or private, named as the scene names it.
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 
     static AudioSource Sound(string name, Transform parent = null) => Obj(name, parent: parent).AddComponent<AudioSource>();
     static Animator Anim(string name, Transform parent = null) => Obj(name, parent: parent).AddComponent<Animator>();
@@ -121,15 +121,16 @@ public static class Scenes
             sign.AddComponent<AudioSource>();
             counter.bearSigns.Add(sign);
 
-            // Six bears in an arc four metres in front of the fire.
-            nuke.allBears[i] = Obj("Bear" + i, -2.5f + i, 1f, 4f);
+            // Six bears in a row four metres in front of the fire, each over its mark and force.
+            float x = -2.5f + i;
+            nuke.allBears[i] = Obj("Bear" + i, x, 1f, 4f);
             var bear = Obj("Bear", parent: nuke.allBears[i].transform);
             bear.tag = "Bear";
             bear.AddComponent<Renderer>().material = new Material();
             bear.AddComponent<AudioSource>();
             bear.AddComponent<ParticleSystem>();
             bear.AddComponent<SphereCollider>();
-            var mark = Obj("Mark" + i, -2.5f + i, 0f, 4f);
+            var mark = Obj("Mark" + i, x, 0f, 4f);
             mark.AddComponent<Renderer>().material = new Material { color = new Color(0f, 0f, 0f, 0f) };
             var fade = bear.AddComponent<FadeOutObject>();
             fade.transMat = new Material();
@@ -138,7 +139,7 @@ public static class Scenes
             var death = bear.AddComponent<BearDeath>();
             death.myIndex = i;
             death.myMark = mark;
-            death.myForce = Obj("Force" + i, -2.5f + i, 0f, 4f);
+            death.myForce = Obj("Force" + i, x, 0f, 4f);
         }
 
         var field = Obj("ForceField", 0f, 1f, 10f);
@@ -238,8 +239,8 @@ public static class Scenes
             projector.gameObject.AddComponent<AudioSource>();
             var light = Obj("ProjectorLight" + side, parent: projector.transform).AddComponent<Light>();
             light.gameObject.AddComponent<LightFlicker>();
-            typeof(ZoetropeRot).GetField("ProjScreen" + side).SetValue(rot, screen.gameObject);
-            typeof(ZoetropeRot).GetField("myFilm" + side).SetValue(rot, Anim("Film" + side));
+            Set(rot, "ProjScreen" + side, screen.gameObject);
+            Set(rot, "myFilm" + side, Anim("Film" + side));
             Set(rot, "myProj" + side, projector.gameObject);
             Set(rot, "myProjLight" + side, light);
         }
